@@ -13,8 +13,10 @@ public sealed class TickerEngine
     public TickerEngine(DictionaryPack pack, IEnumerable<string> disabledEntryIds)
     {
         var disabled = new HashSet<string>(disabledEntryIds, StringComparer.Ordinal);
-        _leftTexts = pack.Left.Where(entry => !disabled.Contains(entry.Id)).Select(entry => entry.Text).ToArray();
-        _rightTexts = pack.Right.Where(entry => !disabled.Contains(entry.Id)).Select(entry => entry.Text).ToArray();
+        string[] EnabledTexts(List<DictionaryEntry> entries) =>
+            entries.Where(entry => !disabled.Contains(entry.Id)).Select(entry => entry.Text).ToArray();
+        _leftTexts = EnabledTexts(pack.Left);
+        _rightTexts = EnabledTexts(pack.Right);
     }
 
     public string GetNextLeft() => Deal(_leftTexts, _leftQueue);
@@ -25,9 +27,8 @@ public sealed class TickerEngine
     {
         if (queue.Count == 0)
         {
-            var shuffled = texts.ToArray();
-            Random.Shared.Shuffle(shuffled);
-            foreach (var text in shuffled)
+            Random.Shared.Shuffle(texts);
+            foreach (var text in texts)
             {
                 queue.Enqueue(text);
             }

@@ -209,8 +209,8 @@ public partial class MainWindow : Window
         FadeWordChange(RightMiddleText, _engine.GetNextRight());
         if (_settings.DisplayRowCount >= 3)
         {
-            FadeWordChange(LeftBottomText, _engine.GetNextLeft());
-            FadeWordChange(RightBottomText, _engine.GetNextRight());
+            FadeWordChange(LeftThirdText, _engine.GetNextLeft());
+            FadeWordChange(RightThirdText, _engine.GetNextRight());
         }
         if (_settings.DisplayRowCount >= 4)
         {
@@ -234,7 +234,7 @@ public partial class MainWindow : Window
         FadeWordChange(RightMiddleText, _engine.GetNextRight());
         if (_settings.DisplayRowCount >= 3)
         {
-            FadeWordChange(RightBottomText, _engine.GetNextRight());
+            FadeWordChange(RightThirdText, _engine.GetNextRight());
         }
         if (_settings.DisplayRowCount >= 4)
         {
@@ -251,7 +251,7 @@ public partial class MainWindow : Window
             FadeWordChange(LeftMiddleText, _engine.GetNextLeft());
             if (_settings.DisplayRowCount >= 3)
             {
-                FadeWordChange(LeftBottomText, _engine.GetNextLeft());
+                FadeWordChange(LeftThirdText, _engine.GetNextLeft());
             }
             if (_settings.DisplayRowCount >= 4)
             {

@@ -10,7 +10,7 @@ public partial class SettingsWindow : Window
     private readonly AppSettings _settings;
     private readonly SettingsService _settingsService;
     private readonly string _dictionaryResourceName;
-    private readonly System.Action _exclusionsChanged;
+    private readonly Action _exclusionsChanged;
     private readonly double[] _intervalOptions =
     [
         1.0,
@@ -31,7 +31,7 @@ public partial class SettingsWindow : Window
     ];
     private readonly int[] _rowCountOptions;
 
-    public SettingsWindow(AppSettings settings, SettingsService settingsService, string dictionaryResourceName, System.Action exclusionsChanged)
+    public SettingsWindow(AppSettings settings, SettingsService settingsService, string dictionaryResourceName, Action exclusionsChanged)
     {
         InitializeComponent();
 
@@ -50,7 +50,7 @@ public partial class SettingsWindow : Window
 
         // IndexOf matches doubles exactly, so a saved interval not in the list falls back to index
         // 4, which is 3.0 s.
-        var currentIndex = System.Array.IndexOf(_intervalOptions, _settings.UpdateIntervalSeconds);
+        var currentIndex = Array.IndexOf(_intervalOptions, _settings.UpdateIntervalSeconds);
         IntervalComboBox.SelectedIndex = currentIndex >= 0 ? currentIndex : 4;
 
         foreach (var option in _rowCountOptions)
@@ -59,10 +59,10 @@ public partial class SettingsWindow : Window
         }
 
         // A saved count of 2 is not in the list, so the selection falls back to 4 rows.
-        var currentRowIndex = System.Array.IndexOf(_rowCountOptions, _settings.DisplayRowCount);
+        var currentRowIndex = Array.IndexOf(_rowCountOptions, _settings.DisplayRowCount);
         RowCountComboBox.SelectedIndex = currentRowIndex >= 0
             ? currentRowIndex
-            : System.Array.IndexOf(_rowCountOptions, 4);
+            : Array.IndexOf(_rowCountOptions, 4);
     }
 
     private void TopicExclusionButton_Click(object sender, RoutedEventArgs e)
